@@ -22,6 +22,8 @@ namespace TestsMgr
             engine.Commands.Add(new SetCurrentCommand());
             engine.Commands.Add(new RemoveTestsetCommand());
             engine.Commands.Add(new RemoveAllTestsetsCommand());          
+            engine.Commands.Add(new GetDefaultCommand());
+            engine.Commands.Add(new SetDefaultCommand());
             return engine.Execute(args);
         }
     }

@@ -98,7 +98,8 @@ namespace TestsMgr
             {
                 string tsName = unnamedArgs[1];
 
-                // Only the lookup by name is done here; a null result is treated as not found.
+                // GetTestset matches the name first, then the directory; a null result is treated
+                // as not found.
                 foundTestset = TestsetManager.GetTestset(tsName);
 
                 if (foundTestset == null)
