@@ -77,9 +77,9 @@ namespace TestsMgr
                 Console.WriteLine("Are you sure you want to remove all testsets?");
                 Console.Write("[Y/N]:");
                 string response = Console.ReadLine();
-                // A closed input stream makes ReadLine return null, and calling ToLower on it
-                // throws.
-                if (response.ToLower() != "y")
+                // A closed input stream makes ReadLine return null, which cancels like any other
+                // answer.
+                if (response == null || response.ToLower() != "y")
                 {
                     Console.WriteLine("Operation cancelled.");
                     return 0;

@@ -125,7 +125,7 @@ namespace TestsMgr
                 Console.Write("[Y/N]:");
                 string response = Console.ReadLine();
                 // Any answer other than y or Y cancels, and cancelling still returns 0.
-                if (response.ToLower() != "y")
+                if (response == null || response.ToLower() != "y")
                 {
                     Console.WriteLine("Operation cancelled.");
                     return 0;

@@ -84,8 +84,8 @@ namespace TestsMgr
                     TestsetManager.MessageAvailable += new GenericStaticMessageEventHandler(TestsetManager_MessageAvailable);
                 }
 
-                // If MakeCurrent throws, the detach below is skipped and the handler stays
-                // attached.
+                // If MakeCurrent throws, the detach below is skipped and the catch block detaches
+                // the handler.
                 TestsetManager.MakeCurrent(unnamedParameters[1]);
 
                 if (verbose)
@@ -103,6 +103,8 @@ namespace TestsMgr
             }
             catch (Exception e)
             {
+                TestsetManager.MessageAvailable -= new GenericStaticMessageEventHandler(TestsetManager_MessageAvailable);
+
                 if (isReqByBD)
                 {
                     fw.WriteOneLine(e.Message.ToString());
