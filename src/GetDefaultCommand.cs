@@ -43,7 +43,7 @@ namespace TestsMgr
             }
         }
 
-        public override int Execute(List<string> unnamedParameters, Dictionary<string, string> namedParmaeters,
+        public override int Execute(List<string> unnamedParameters, Dictionary<string, string> namedParameters,
             List<string> flags)
         {
             bool outputToFile = false;

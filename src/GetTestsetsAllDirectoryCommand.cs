@@ -40,7 +40,7 @@ namespace TestsMgr
 
         static FileWriter fw;
 
-        public override int Execute(List<string> unnamedParameters, Dictionary<string, string> namedParmaeters,
+        public override int Execute(List<string> unnamedParameters, Dictionary<string, string> namedParameters,
             List<string> flags)
         {
             // An empty or null directory means the repository setting is absent.

@@ -42,7 +42,7 @@ namespace TestsMgr
 
         static FileWriter fw;
 
-        public override int Execute(List<string> unnamedParameters, Dictionary<string, string> namedParmaeters,
+        public override int Execute(List<string> unnamedParameters, Dictionary<string, string> namedParameters,
             List<string> flags)
         {
             bool isReqByBD = false;
