@@ -87,11 +87,11 @@ namespace TestsMgr
                 // not-found path below, so the exit code is 1.
                 if (isReqByBD)
                 {
-                    fw.WriteOneLine(e.Message.ToString());
+                    fw.WriteOneLine(e.Message);
                 }
                 else
                 {
-                    Console.WriteLine(e.Message.ToString());
+                    Console.WriteLine(e.Message);
                 }
             }
 

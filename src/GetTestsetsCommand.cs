@@ -80,13 +80,13 @@ namespace TestsMgr
             {
                 if (isReqByBD)
                 {
-                    fw.WriteOneLine(e.Message.ToString());
+                    fw.WriteOneLine(e.Message);
                     fw.WriteErrorCode(1);
                     fw.Close();
                 }
                 else
                 {
-                    Console.WriteLine(e.Message.ToString());                
+                    Console.WriteLine(e.Message);                
                 }
                 return 1;
             }

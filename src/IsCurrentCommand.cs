@@ -82,17 +82,17 @@ namespace TestsMgr
                 // The message is recorded without an error code; the block below adds code 1.
                 if (isReqByBD)
                 {
-                    fw.WriteOneLine(e.Message.ToString());
+                    fw.WriteOneLine(e.Message);
                 }
                 else
                 {
-                    Console.WriteLine(e.Message.ToString());
+                    Console.WriteLine(e.Message);
                 }
             }
 
             if (isReqByBD)
             {
-                fw.WriteOneLine("Did not find testset with ID " + tsId.ToString());
+                fw.WriteOneLine("Did not find testset with ID " + tsId);
                 fw.WriteErrorCode(1);
                 fw.Close();
             }

@@ -107,11 +107,11 @@ namespace TestsMgr
 
                 if (isReqByBD)
                 {
-                    fw.WriteOneLine(e.Message.ToString());
+                    fw.WriteOneLine(e.Message);
                 }
                 else
                 {
-                    Console.WriteLine(e.Message.ToString());
+                    Console.WriteLine(e.Message);
                 }
 
                 if (e.InnerException != null)

@@ -85,11 +85,11 @@ namespace TestsMgr
                 // Records only the message here; the block below adds the path and code 1.
                 if (isReqByBD)
                 {
-                    fw.WriteOneLine(e.Message.ToString());
+                    fw.WriteOneLine(e.Message);
                 }
                 else
                 {
-                    Console.WriteLine(e.Message.ToString());
+                    Console.WriteLine(e.Message);
                 }
             }
 
