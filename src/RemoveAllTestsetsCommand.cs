@@ -31,7 +31,7 @@ namespace TestsMgr
             get
             {
                 List<CLIFlag> result = new List<CLIFlag>();
-                result.Add(new CLIFlag("Silent", "s", "Reoves all testsets without prompting for confirmation."));
+                result.Add(new CLIFlag("Silent", "s", "Removes all testsets without prompting for confirmation."));
                 result.Add(new CLIFlag("OutputToFile", "o",
                     "Outputs the results to a file results.txt in folder TestsMgr under user's application data folder."));
 
